@@ -30,6 +30,11 @@ namespace SelroLix.SPS
 		/// </summary>
 		LPFNSPSEVENTS lpFnSpsEvents;
 		bool bApiInitialized;
+		/// <summary>
+		/// The context registered with FtSpsApiInit, kept so that ApiUninit, which may run on the
+		/// finalizer thread, needs no interop call to find it again.
+		/// </summary>
+		IntPtr FContext;
 
 	    #region "Functions"
 	    //------------------------------------------------------
@@ -129,8 +134,8 @@ namespace SelroLix.SPS
             {
                 // The context is this object's IUnknown pointer. FNSPSEvents turns it back into
                 // the instance, and ApiUninit passes the same object's pointer again.
-                IntPtr context = Marshal.GetIUnknownForObject(this);
-                FTSPSErrorCode ftspsEC = FtSpsApiInit(lpFnSpsEvents, context);
+                FContext = Marshal.GetIUnknownForObject(this);
+                FTSPSErrorCode ftspsEC = FtSpsApiInit(lpFnSpsEvents, FContext);
                 switch (ftspsEC)
                 {
                     case FTSPSErrorCode.ftspsErrorOk:
@@ -158,7 +163,7 @@ namespace SelroLix.SPS
             {
                 // The flag is cleared only when uninit succeeds, so the finalizer can try again
                 // after a failed explicit call.
-                if (FtSpsApiUninit(Marshal.GetIUnknownForObject(this)))
+                if (FtSpsApiUninit(FContext))
                 {
                     bApiInitialized = false;
                 }
@@ -273,7 +278,7 @@ namespace SelroLix.SPS
                     // The cast throws when the target does not implement ISynchronizeInvoke, and
                     // it is caught here. A static handler has a null Target and also ends up with
                     // null.
-                    target = (ISynchronizeInvoke) del.Target;
+                    target = (ISynchronizeInvoke) d.Target;
                 } 
                 catch 
                 {
@@ -595,6 +600,7 @@ namespace SelroLix.SPS
 			//--------------
 
             PortInfo.FExists = fpsp.bExists;
+            PortInfo.FOpened = fpsp.bOpened;
 			PortInfo.PortConfig.BaudRate = fpsp.PortConfig.unBaudRate;
 			PortInfo.PortConfig.DataBits = fpsp.PortConfig.DataBits;
 			PortInfo.PortConfig.FixedBaudRate = fpsp.PortConfig.bFixedBaudRate;
@@ -841,6 +847,7 @@ namespace SelroLix.SPS
             }
             //----------
             PortInfo.FExists = fjp.bExists;
+            PortInfo.FOpened = fjp.bOpened;
             PortInfo.FRead = fjp.bRead;
             PortInfo.FWrite = fjp.bWrite;
             PortInfo.FSignal = fjp.bSignal;
@@ -955,7 +962,13 @@ namespace SelroLix.SPS
 			//-----------------------
 
             PortInfo.FExists = fsp.bExists;
+            PortInfo.FOpened = fsp.bOpened;
+            PortInfo.FEnabled = fsp.bEnabled;
 			PortInfo.FPortConfig.BaudRate = fsp.PortConfig.unBaudRate;
+			PortInfo.FPortConfig.DataBits = fsp.PortConfig.DataBits;
+			PortInfo.FPortConfig.Parity = fsp.PortConfig.Parity;
+			PortInfo.FPortConfig.StopBits = fsp.PortConfig.StopBits;
+			PortInfo.FPortConfig.FlowControl = fsp.PortConfig.FlowControl;
 			PortInfo.FPortConfig.FixedBaudRate = fsp.PortConfig.bFixedBaudRate;
 			PortInfo.FPortConfig.FixedFlowControl = fsp.PortConfig.bFixedFlowControl;
 			PortInfo.FPortConfig.HandleBtDisappear = fsp.PortConfig.bHandleBtDisappear;
@@ -1022,6 +1035,7 @@ namespace SelroLix.SPS
             fsp.bHandleBtDisappear = Port.HandleBtDisappear;
             fsp.bMultipleOpenPerProcess = Port.MultipleOpenPerProcess;
             fsp.bUsbToComTroubleShooting = Port.UsbToComTroubleShooting;
+            fsp.bFixedLineControl = Port.FixedLineControl;
             fsp.DataBits = Port.DataBits;
             fsp.FlowControl = Port.FlowControl;
             fsp.Parity = Port.Parity;
