@@ -107,7 +107,7 @@ static void raise_port_settings(unsigned physical, unsigned virtual_no, unsigned
 	raise_event(ftspsEventPortSettings, &ps);
 }
 
-/* Fills a snapshot from the port numbers found at a stride in an array of records. */
+/* Fills a snapshot from an array of records, each of which starts with its port number. */
 static unsigned take_snapshot(Snapshot *s, const void *records, unsigned count, size_t stride)
 {
 	free(s->no);
