@@ -484,9 +484,9 @@ namespace SelroLix.SPS
 			if((uint)EC == 0) return;//Don't check ftspsErrorOk error code.
 
 			string sError = null;
-            // The buffer size is in bytes.
+            // The length is in characters, and each wide character takes two bytes.
             int iALen = 250;//Max error message length
-            IntPtr psBuffer = Marshal.AllocHGlobal(iALen);
+            IntPtr psBuffer = Marshal.AllocHGlobal(iALen * sizeof(char));
             // The entry point bound here is FtSpsGetErrorMessageW, so the buffer receives wide
             // characters.
             uint ulRead = FtSpsGetErrorMessageA(EC, psBuffer, 250);
