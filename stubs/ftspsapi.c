@@ -15,7 +15,7 @@ typedef int BOOL;
 #define TRUE 1
 #define FALSE 0
 
-/* Layouts as in src/galretra.cs: BOOL and enums take 4 bytes, char arrays 1 byte a character. */
+/* Layouts as in src/FTSPSApiTypes.cs: BOOL and enums take 4 bytes, char arrays 1 byte a character. */
 typedef struct { unsigned unPortNo, unSignalPort; } FTSPS_JOINEDVIRTUAL;
 typedef struct { unsigned unPortNo; BOOL bRead, bWrite; } FTSPS_JOINEDPHYSICAL;
 typedef struct { FTSPS_JOINEDVIRTUAL PortConfig; BOOL bEnabled, bOpened; unsigned ulPid; BOOL bOverlapped; } FTSPS_JOINEDVIRTUALINFO;
