@@ -46,8 +46,8 @@ namespace SelroLix.SPS
         private static extern Boolean FtSpsGetInfo(ref FTSPSInfo lpInfo);
         [DllImport(DLL_FILE, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
         private static extern FTSPSErrorCode FtSpsGetLastError();
-        [DllImport(DLL_FILE, EntryPoint = "FtSpsGetErrorMessageW", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-        private static extern uint FtSpsGetErrorMessageA(FTSPSErrorCode ErrorCode, IntPtr ErrorMessage, uint MessageLength);
+        [DllImport(DLL_FILE, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+        private static extern uint FtSpsGetErrorMessageW(FTSPSErrorCode ErrorCode, IntPtr ErrorMessage, uint MessageLength);
         [DllImport(DLL_FILE, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
         private static extern Boolean FtSpsRemoveAll();
         [DllImport(DLL_FILE, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
@@ -487,9 +487,8 @@ namespace SelroLix.SPS
             // The length is in characters, and each wide character takes two bytes.
             int iALen = 250;//Max error message length
             IntPtr psBuffer = Marshal.AllocHGlobal(iALen * sizeof(char));
-            // The entry point bound here is FtSpsGetErrorMessageW, so the buffer receives wide
-            // characters.
-            uint ulRead = FtSpsGetErrorMessageA(EC, psBuffer, 250);
+            // FtSpsGetErrorMessageW fills the buffer with wide characters.
+            uint ulRead = FtSpsGetErrorMessageW(EC, psBuffer, 250);
 
             // ulRead is the length the library reports. Zero means no message was produced, and
             // the generic text below is used.
