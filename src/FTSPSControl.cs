@@ -202,10 +202,9 @@ namespace SelroLix.SPS
         /// </summary>
         private static void FNSPSEvents(FTSPSEvents Event, IntPtr ulValue, IntPtr Context)
         {
-            FTSPSControl ftsc = null;
             // Context must be the IUnknown pointer registered in ApiInit. Any other value would
             // not map back to an FTSPSControl.
-            ftsc = (FTSPSControl)Marshal.GetObjectForIUnknown(Context);
+            FTSPSControl ftsc = (FTSPSControl)Marshal.GetObjectForIUnknown(Context);
             switch (Event)
             {
                 case FTSPSEvents.ftspsEventGeneral:
@@ -480,15 +479,15 @@ namespace SelroLix.SPS
 
 		private void CreateExceptionAndError(FTSPSErrorCode EC)
 		{
-			// Zero is ftspsErrorOk. This is the only code that returns without throwing.
-			if((uint)EC == 0) return;//Don't check ftspsErrorOk error code.
+			// ftspsErrorOk is the only code that returns without throwing.
+			if(EC == FTSPSErrorCode.ftspsErrorOk) return;//Don't check ftspsErrorOk error code.
 
 			string sError = null;
             // The length is in characters, and each wide character takes two bytes.
             int iALen = 250;//Max error message length
             IntPtr psBuffer = Marshal.AllocHGlobal(iALen * sizeof(char));
             // FtSpsGetErrorMessageW fills the buffer with wide characters.
-            uint ulRead = FtSpsGetErrorMessageW(EC, psBuffer, 250);
+            uint ulRead = FtSpsGetErrorMessageW(EC, psBuffer, (uint)iALen);
 
             // ulRead is the length the library reports. Zero means no message was produced, and
             // the generic text below is used.
@@ -503,13 +502,11 @@ namespace SelroLix.SPS
 			// code was zero.
 			if(!string.IsNullOrEmpty(sError))
 			{
-				FTSPSException fte = new FTSPSException(EC, sError);
-				throw fte;
+				throw new FTSPSException(EC, sError);
 			}
 			else
 			{
-				FTSPSException fte = new FTSPSException(EC, "!!!Error calling FtSpsGetErrorMessage API function!!!");
-				throw fte;
+				throw new FTSPSException(EC, "!!!Error calling FtSpsGetErrorMessage API function!!!");
 			}
 		}
 		// License Key Management
